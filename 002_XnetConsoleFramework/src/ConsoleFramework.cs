@@ -33,8 +33,8 @@ namespace Xnet.ConsoleFramework {
         }
 
         /// <summary>
-        /// Runs before every redraw. The buffer is rebuilt, with empty slots, only when the height
-        /// changed.
+        /// Runs before every redraw. The buffer is rebuilt only when the height changed, keeping the
+        /// newest rows at the bottom and empty slots above them when it grew.
         /// </summary>
         private void UpdateScreenSize() {
             ScreenWidth = Console.WindowWidth - 1;
@@ -45,8 +45,8 @@ namespace Xnet.ConsoleFramework {
                 for (int i = 0; i < ScreenHeight; i++) {
                     newContents[i] = "";
                 }
-                for (int i = (ScreenContents.Length - ScreenHeight); i < ScreenHeight; i++) {
-                    if (i > 0 && i < ScreenContents.Length) newContents[i] = ScreenContents[i];
+                for (int i = (ScreenContents.Length - ScreenHeight); i < ScreenContents.Length; i++) {
+                    if (i >= 0) newContents[i - ScreenContents.Length + ScreenHeight] = ScreenContents[i];
                 }
                 ScreenContents = newContents;
             }
@@ -417,7 +417,7 @@ namespace Xnet.ConsoleFramework {
             foreach (var option in options) {
                 // Keys of nine or more characters are written unpadded.
                 if (9 - option.Key.Length > 0) {
-                    WriteLine(option.Key.PadRight(9 - option.Key.Length, ' ') + "| " + option.Value);
+                    WriteLine(option.Key.PadRight(8, ' ') + "| " + option.Value);
                 } else {
                     WriteLine(option.Key + "| " + option.Value);
                 }
