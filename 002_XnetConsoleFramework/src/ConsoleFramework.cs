@@ -33,14 +33,14 @@ namespace Xnet.ConsoleFramework {
         }
 
         /// <summary>
-        /// Runs before every redraw. The buffer is rebuilt only when the height changed, keeping the
-        /// newest rows at the bottom and empty slots above them when it grew.
+        /// Runs before every redraw. The buffer is rebuilt only when its size differs from the height,
+        /// which another instance may have updated already, keeping the newest rows at the bottom
+        /// and empty slots above them when it grew.
         /// </summary>
         private void UpdateScreenSize() {
             ScreenWidth = Console.WindowWidth - 1;
-            int oldHeight = ScreenHeight;
             ScreenHeight = Console.WindowHeight - 3;
-            if (oldHeight != ScreenHeight) {
+            if (ScreenContents.Length != ScreenHeight) {
                 string[] newContents = new string[ScreenHeight];
                 for (int i = 0; i < ScreenHeight; i++) {
                     newContents[i] = "";
@@ -255,12 +255,12 @@ namespace Xnet.ConsoleFramework {
                 outputNew = outputNew.Substring(0, ScreenWidth - 4);
             }
             // Scrolls up one row. The oldest line at index 0 is dropped.
-            for (int i = 0; i < ScreenHeight; i++) {
+            for (int i = 0; i < ScreenContents.Length; i++) {
                 if (i > 0) {
                     ScreenContents[i - 1] = ScreenContents[i];
                 }
             }
-            ScreenContents[ScreenHeight - 1] = outputNew;
+            ScreenContents[ScreenContents.Length - 1] = outputNew;
             // The whole frame is redrawn for each row, including each wrapped piece. The wrapped
             // part goes out before the text after the newline, so the order is kept.
             ShowOutput();
@@ -306,9 +306,10 @@ namespace Xnet.ConsoleFramework {
             Title = "=| " + Title + " |=";
             // Centres the title. With width 76 and the title "Framework test", the decorated title
             // is 20 characters long. It gets 38 - 10 = 28 dashes on the left, then 76 - 48 = 28
-            // dashes on the right.
-            Title = RepeatChar("-", width / 2 - Title.Length / 2) + Title;
-            Title = Title + RepeatChar("-", width - Title.Length);
+            // dashes on the right. A count of zero or less stays out of RepeatChar, whose error line
+            // would redraw the frame again without end.
+            if (width / 2 - Title.Length / 2 > 0) Title = RepeatChar("-", width / 2 - Title.Length / 2) + Title;
+            if (width - Title.Length > 0) Title = Title + RepeatChar("-", width - Title.Length);
             Console.WriteLine("+" + Title + "+");
 
             for (int i = 0; i < ScreenHeight; i++) {
@@ -319,9 +320,9 @@ namespace Xnet.ConsoleFramework {
                 } else {
                     pointer = " ";
                 }
-                // The zero case stays out of RepeatChar, which treats a count of zero as an
-                // invalid call and writes an error line.
-                if (width - 2 - ScreenContents[i].Length == 0) {
+                // A count of zero or less stays out of RepeatChar, which treats it as an invalid
+                // call and writes an error line. A row written in a wider window is left uncut.
+                if (width - 2 - ScreenContents[i].Length <= 0) {
                     filler = "";
                 } else if (width - 2 - ScreenContents[i].Length == 1) {
                     filler = " ";
@@ -359,7 +360,7 @@ namespace Xnet.ConsoleFramework {
                 title = "| " + title + " |=";
             } else if (alignment == TitlePostion.Center) {
                 title = "=| " + title + " |=";
-                if (title.Length == ScreenWidth - 4) {
+                if (title.Length / 2 == (ScreenWidth - 4) / 2) {
                     filler = "";
                 } else {
                     filler = RepeatChar("-", (ScreenWidth - 4) / 2 - title.Length / 2);
@@ -445,7 +446,7 @@ namespace Xnet.ConsoleFramework {
                 return;
             }
             // With the buffer on, every slot is emptied and the empty frame is redrawn.
-            for (int i = 0; i < ScreenHeight; i++) {
+            for (int i = 0; i < ScreenContents.Length; i++) {
                 ScreenContents[i] = "";
             }
             this.ShowOutput();

@@ -74,12 +74,33 @@ namespace Xnet.ConsoleFramework.Tests {
             foreach (var other in new[] { height - 5, height + 5 }) {
                 ConsoleFramework.ScreenHeight = other;
                 var framework = new ConsoleFramework("Resize");
-                Run("", () => framework.WriteLine("newest"));
+                var second = new ConsoleFramework("Second");
+                Run("", () => {
+                    framework.WriteLine("newest");
+                    second.WriteLine("newest");
+                });
 
-                Assert.Equal(height, framework.ScreenContents.Length);
-                Assert.Equal("newest", Newest(framework));
-                Assert.Equal("", Newest(framework, 1));
+                foreach (var each in new[] { framework, second }) {
+                    Assert.Equal(height, each.ScreenContents.Length);
+                    Assert.Equal("newest", Newest(each));
+                    Assert.Equal("", Newest(each, 1));
+                }
             }
+        }
+
+        [Fact]
+        public void FrameDrawsAFullWidthTitleAndRowsFromAWiderWindow() {
+            var width = ConsoleFramework.ScreenWidth;
+            var title = new string('T', width - 8);
+            var framework = new ConsoleFramework(title);
+            var wide = new string('w', width);
+            // As if the row was written before the window got narrower.
+            ConsoleFramework.ScreenWidth = width + 10;
+            var screen = Run("", () => framework.WriteLine(wide));
+
+            Assert.StartsWith("+=| " + title + " |=+\n", screen);
+            Assert.Contains("|>" + wide + " |", screen);
+            Assert.DoesNotContain("[RepeatChar]", screen);
         }
 
         [Fact]
