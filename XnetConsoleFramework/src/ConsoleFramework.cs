@@ -64,10 +64,8 @@ namespace Xnet.ConsoleFramework {
             float selection;
             bool Good = false;
             do {
-                float minimum = min;
-                float maximum = max;
                 selection = 0;
-                string message = "(Between " + minimum.ToString() + " and " + maximum.ToString() + ")";
+                string message = "(Between " + min.ToString() + " and " + max.ToString() + ")";
                 if (prompt.Length == 0) {
                     prompt = "Please Input Data " + message + " : ";
                     if (UseScreenBuffer) {
@@ -176,10 +174,8 @@ namespace Xnet.ConsoleFramework {
             int selection;
             bool Good = false;
             do {
-                int minimum = min;
-                int maximum = max;
                 selection = 0;
-                string message = "(Number Between " + minimum.ToString() + " and " + maximum.ToString() + ")";
+                string message = "(Number Between " + min.ToString() + " and " + max.ToString() + ")";
                 if (prompt.Length == 0) {
                     prompt = "Please Input Data " + message + " : ";
                     if (UseScreenBuffer) {
@@ -348,7 +344,6 @@ namespace Xnet.ConsoleFramework {
             /// </summary>
             string filler = "";
             string newLine = "";
-            int length;
             // ScreenWidth - 10 plus the six decoration characters exactly fills the content area
             // of ScreenWidth - 4. Longer titles continue on another title line with the same
             // alignment.
@@ -378,13 +373,12 @@ namespace Xnet.ConsoleFramework {
                 WriteLine("    [AddTitleToOutput] ERROR : invalid alignment value (" + alignment + ")");
                 return;
             }
-            length = title.Length;
             // Skips RepeatChar when the title already fills the row. Right alignment always
             // reaches this point at full width.
             if (title.Length == ScreenWidth - 4) {
                 filler = "";
             } else {
-                filler = RepeatChar("-", ScreenWidth - 4 - length);
+                filler = RepeatChar("-", ScreenWidth - 4 - title.Length);
             }
             title = title + filler;
             WriteLine(title);
