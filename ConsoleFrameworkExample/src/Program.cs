@@ -12,13 +12,13 @@ namespace ConsoleFrameworkExample
 			// Write out a simple message
 			consoleFramework.WriteLine("Testing123");
 			
-			var gameOptions = new Dictionary<string, string>();
-			gameOptions.Add("ajifasiopjfop", "testing");
-			gameOptions.Add("b", "the");
-			gameOptions.Add("c", "menu");
+			var menuOptions = new Dictionary<string, string>();
+			menuOptions.Add("ajifasiopjfop", "testing");
+			menuOptions.Add("b", "the");
+			menuOptions.Add("c", "menu");
 			// Dictionary enumeration order is not guaranteed, so the shown menu order may differ
 			// from insertion order; each key must be unique or Add throws.
-			var menuResult = consoleFramework.ShowMenu(gameOptions, "Test", "a , b or c?");
+			var menuResult = consoleFramework.ShowMenu(menuOptions, "Test", "a , b or c?");
 			consoleFramework.WriteLine("You chose " + menuResult);
 			
 			string name = consoleFramework.GetStringValue("Enter your name");
